@@ -54,7 +54,7 @@ public class DialogueManager : MonoBehaviour
 
     public void DisplayNextSentence()
     {
-        if (sentences.Count == 1)
+        if (sentences.Count == 0)
         {
             EndDialogue();
             return;

@@ -17,6 +17,9 @@ public class PlayerHealth : MonoBehaviour
     [Header("Animator")]
     public Animator healthAnimator;
 
+    // The skull row that shows the current health.
+    public HealthUI healthUI;
+
     private int currentHealth;
 
     [Header("Visual Feedback")]
@@ -129,6 +132,7 @@ public class PlayerHealth : MonoBehaviour
     {
         // The Animator needs a float parameter "Health".
         healthAnimator.SetFloat("Health", currentHealth);
+        healthUI.UpdateHealthUI(currentHealth);
     }
     
 
