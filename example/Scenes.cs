@@ -339,7 +339,7 @@ public static class Scenes
         Box(enemy, 1, 1);
         enemy.Add<SpriteRenderer>();
         enemy.Add<EnemyHealth>();
-        Make("Eye", 0, 0.2f, enemy.transform, "ShootingEye");
+        Make("Eye", 0, 0, enemy.transform, "ShootingEye");
         var point = Make("ShootingPoint", -0.6f, 0, enemy.transform);
         point.transform.localRotation = Quaternion.Euler(0, 0, 180);
         enemy.Add<EnemyLaserShooter>(s =>
