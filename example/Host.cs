@@ -128,7 +128,7 @@ public static class Host
                     SpriteRenderer r => $" sprite {r.color}{(r.flipX ? " flipX" : "")} material {r.material}",
                     Slider slider => $" slider {slider.value:0.00}",
                     AudioSource a => $" audio {a.clip.name} {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:0.00}",
-                    Camera camera => $" image {(camera.output.material ? camera.output.material.name : "plain copy")}",
+                    Camera camera when camera.output.source != null => $" image {(camera.output.material ? camera.output.material.name : "plain copy")}",
                     _ => "",
                 });
             }

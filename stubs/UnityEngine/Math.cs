@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public void Normalize() => this = normalized;
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+        private static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 
         public static float SignedAngle(Vector2 from, Vector2 to)
         {
@@ -82,14 +82,14 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
+        internal static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
@@ -128,7 +128,7 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        private static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             float half = angle * Mathf.Deg2Rad / 2;
             Vector3 v = axis.normalized * MathF.Sin(half);
@@ -140,7 +140,7 @@ namespace UnityEngine
             AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        private static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         public static float Angle(Quaternion a, Quaternion b)
         {
@@ -154,7 +154,7 @@ namespace UnityEngine
             return angle == 0f ? to : Slerp(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        private static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
             float dot = Dot(a, b);
             if (dot < 0)
@@ -224,7 +224,6 @@ namespace UnityEngine
         }
 
         public Vector3 center => (min + max) / 2;
-        public Vector3 size => max - min;
     }
 
     public struct LayerMask

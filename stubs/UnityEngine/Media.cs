@@ -88,7 +88,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material ownMaterial;
-        public bool enabled = true;
 
         public Material material
         {

@@ -106,7 +106,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
 
         // A prefab and everything under it stays out of the running scene.
@@ -229,7 +228,6 @@ namespace UnityEngine
         }
 
         public Vector3 right => rotation * Vector3.right;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public Vector3 TransformPoint(Vector3 p)

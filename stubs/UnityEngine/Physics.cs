@@ -71,7 +71,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public float distance;
     }
 
     public static class Physics2D
@@ -143,7 +142,7 @@ namespace UnityEngine
                 if (enter < bestT)
                 {
                     bestT = enter;
-                    best = new RaycastHit2D { collider = c, point = origin + direction * enter, distance = enter };
+                    best = new RaycastHit2D { collider = c, point = origin + direction * enter };
                 }
             }
             return best;

@@ -151,11 +151,9 @@ namespace UnityEngine.Rendering
         }
 
         public float value { get; private set; }
-        public bool overrideState { get; private set; }
 
         public void Override(float x)
         {
-            overrideState = true;
             value = Mathf.Clamp(x, min, max);
         }
     }
