@@ -48,6 +48,8 @@ namespace UnityEngine
             {
                 var map = new Dictionary<Object, Object>();
                 clone = Clone(original, null, map);
+                clone.transform.position = position;
+                clone.transform.rotation = rotation;
                 foreach (Component c in map.Values.OfType<Component>())
                 {
                     for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
@@ -59,8 +61,6 @@ namespace UnityEngine
                     }
                 }
             });
-            clone.transform.position = position;
-            clone.transform.rotation = rotation;
             return clone;
         }
 
