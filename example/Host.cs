@@ -86,6 +86,11 @@ public static class Host
             {
                 return "no active button named " + click;
             }
+            // A pointer press selects the button, then the release clicks it.
+            if (EventSystem.current)
+            {
+                EventSystem.current.SetSelectedGameObject(target.gameObject);
+            }
             target.onClick.Invoke();
         }
         for (int i = 0; i < frames && !Application.hasQuit; i++)
