@@ -124,7 +124,7 @@ namespace UnityEngine
         public readonly RenderTexture output = new RenderTexture();
 
         public static Camera main =>
-            Engine.Active().Where(go => go.CompareTag("MainCamera")).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c && c.enabled);
+            Engine.ActiveComponents<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
     }
 
     public static class Gizmos

@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.Active().SelectMany(go => go.components).OfType<T>().FirstOrDefault();
+            Engine.ActiveComponents<T>().FirstOrDefault();
 
         // Clones the prefab with its components and children; references inside the prefab point
         // at their clones.

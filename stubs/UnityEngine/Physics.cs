@@ -78,14 +78,14 @@ namespace UnityEngine
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         private static List<Collider2D> Colliders() =>
-            Engine.Active().SelectMany(go => go.components).OfType<Collider2D>().Where(c => c.enabled).OrderBy(c => c.id).ToList();
+            Engine.ActiveComponents<Collider2D>().Where(c => c.enabled).OrderBy(c => c.id).ToList();
 
         private static bool Touch(Bounds a, Bounds b) =>
             a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D body in Engine.Active().SelectMany(go => go.components).OfType<Rigidbody2D>())
+            foreach (Rigidbody2D body in Engine.ActiveComponents<Rigidbody2D>())
             {
                 body.transform.position += (Vector3)(body.linearVelocity * dt);
             }
