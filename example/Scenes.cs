@@ -167,11 +167,7 @@ public static class Scenes
         });
         var timer = Make("Timer").Add<Timer>();
         timer.timerText = Make("TimerText").Add<TextMeshProUGUI>();
-        timer.gameObject.Add<SceneFader>(f =>
-        {
-            f.fadeImage = level.fade;
-            f.isFirstSceneFirstTime = true;
-        });
+        AddFader(timer.gameObject, level.fade, true);
         var boss = Make("BossRoomTrigger", 18, 1);
         Box(boss, 1, 2, true);
         boss.Add<BossRoomTrigger>(b =>
@@ -376,11 +372,7 @@ public static class Scenes
         Field(exit.Add<ChangeSceneOnCollision>(), "sceneToLoad", scene);
         if (solid)
         {
-            exit.Add<SceneFader>(f =>
-            {
-                f.fadeImage = fade;
-                f.isFirstSceneFirstTime = true;
-            });
+            AddFader(exit, fade, true);
         }
     }
 
@@ -400,10 +392,15 @@ public static class Scenes
     private static void Fader(Color color, bool firstScene)
     {
         var fade = Make("Fade").Add<Image>(i => i.color = color);
-        fade.gameObject.Add<SceneFader>(f =>
+        AddFader(fade.gameObject, fade, firstScene);
+    }
+
+    // firstScene skips the opening fade: in the first scene, or for a second fader on an image
+    // that another one already fades in.
+    private static void AddFader(GameObject go, Image fade, bool firstScene) =>
+        go.Add<SceneFader>(f =>
         {
             f.fadeImage = fade;
             f.isFirstSceneFirstTime = firstScene;
         });
-    }
 }
