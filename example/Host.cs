@@ -117,10 +117,12 @@ public static class Host
         return s.Append(" selected " + (selected ? selected.name : "none")).ToString();
     }
 
-    // Each active object with its position and what a screen would show of it, then the gizmos.
+    // The cursor, frame rate and sound, each active object with its position and what a screen
+    // would show of it, then the gizmos.
     public static string Dump()
     {
-        var s = new StringBuilder();
+        var s = new StringBuilder($"cursor {(Cursor.visible ? "shown" : "hidden")} {(Cursor.lockState == CursorLockMode.Locked ? "locked" : "free")}");
+        s.AppendLine($" frame rate {Application.targetFrameRate} sound {(AudioListener.pause ? "paused" : "on")}");
         foreach (GameObject go in Engine.Active())
         {
             s.Append(go.name + " " + go.transform.position);
@@ -132,7 +134,7 @@ public static class Host
                     Graphic g => $" {g.GetType().Name} {g.color}{(g.enabled ? "" : " hidden")}",
                     SpriteRenderer r => $" sprite {r.color}{(r.flipX ? " flipX" : "")} material {r.material}",
                     Slider slider => $" slider {slider.value:0.00}",
-                    AudioSource a => $" audio {a.clip.name} {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:0.00}",
+                    AudioSource a => $" audio {a.clip.name} {(!a.isPlaying ? "stopped" : AudioListener.pause ? "paused" : "playing")} volume {a.volume:0.00}",
                     Camera camera when camera.output.source != null => $" image {(camera.output.material ? camera.output.material.name : "plain copy")}",
                     _ => "",
                 });

@@ -59,8 +59,11 @@ public class MenuTests
         Run("1 click=Audio", "1 click=MuteButton");
         Assert.Equal((1, true), (PlayerPrefs.GetInt("muted"), AudioListener.pause));
         Assert.Equal((false, true), (Get<Image>("SoundOnIcon").enabled, Get<Image>("SoundOffIcon").enabled));
+        Assert.Contains("sound paused", Host.Dump());
+        Assert.Contains("audio Music paused", Host.Dump());
         Run("1 click=MuteButton");
         Assert.Equal((0, false), (PlayerPrefs.GetInt("muted"), AudioListener.pause));
+        Assert.Contains("audio Music playing", Host.Dump());
         Assert.Equal((true, false), (Get<Image>("SoundOnIcon").enabled, Get<Image>("SoundOffIcon").enabled));
     }
 
@@ -134,7 +137,7 @@ public class MenuTests
     {
         Start("Level 1");
         Run("1");
-        Assert.Equal((300, false, CursorLockMode.Locked), (Application.targetFrameRate, Cursor.visible, Cursor.lockState));
+        Assert.StartsWith("cursor hidden locked frame rate 300 sound on\n", Host.Dump());
 
         Start("MainMenu");
         Run("1");
