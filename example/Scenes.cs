@@ -99,13 +99,14 @@ public static class Scenes
             t.text = "Reach the exit";
         });
 
-        foreach (var (name, x) in new[] { ("Wall", 14f), ("Wall2", 20f) })
+        // A jump and a double jump clear Wall2; Wall also needs a wall slide and a wall jump.
+        foreach (var (name, x, height) in new[] { ("Wall", 14f, 3.5f), ("Wall2", 20f, 2f) })
         {
-            Box(Make(name, x, 5, tag: "Wall", layer: WallLayer), 3, 10);
+            Box(Make(name, x, height / 2, tag: "Wall", layer: WallLayer), 3, height);
         }
         var platform = Make("Platform", 26, -0.25f);
         Box(platform, 4, 0.5f);
-        platform.Add<Rigidbody2D>();
+        platform.Add<Rigidbody2D>().gravityScale = 0;
         platform.Add<MovingPlatform>(p =>
         {
             p.pointA = Make("PointA", 26, -0.25f).transform;
@@ -125,7 +126,7 @@ public static class Scenes
         background.Add<SpriteRenderer>();
         background.Add<Parralax>();
         var decor = Make("Decor", 2, 3);
-        decor.Add<Rigidbody2D>();
+        decor.Add<Rigidbody2D>().gravityScale = 0;
         decor.Add<SpriteRenderer>();
         decor.Add<SpriteFlip>();
 
@@ -140,7 +141,7 @@ public static class Scenes
     {
         Level level = MakeLevel("", true, -25);
         var laser = Engine.MakePrefab("Laser");
-        laser.Add<Rigidbody2D>();
+        laser.Add<Rigidbody2D>().gravityScale = 0;
         Box(laser, 0.5f, 0.1f);
         laser.Add<SpriteRenderer>();
         Field(laser.Add<Laser>(), "destroyOnLayers", (LayerMask)(1 << PlayerLayer));

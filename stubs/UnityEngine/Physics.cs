@@ -1,7 +1,8 @@
 /*
- * Part of the engine stand-in: 2D physics without gravity or collision response. Bodies move by
- * their velocity on each fixed step; colliders are world axis-aligned boxes, and contacts between
- * them send the trigger and collision messages. OverlapCircleAll and Raycast use the same boxes.
+ * Part of the engine stand-in: 2D physics with gravity and a simple collision response. Bodies
+ * move by their velocity on each fixed step; a body with gravity is pushed out of solid colliders.
+ * Colliders are world axis-aligned boxes, and contacts between them send the trigger and collision
+ * messages. OverlapCircleAll and Raycast use the same boxes.
  */
 using System;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 linearVelocity;
+        public float gravityScale = 1f;
     }
 
     public abstract class Collider2D : Behaviour
@@ -75,21 +77,37 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        // Boxes this close count as touching, so a body resting on a collider stays in contact.
+        private const float Skin = 1e-4f;
+
+        public static Vector2 gravity = new Vector2(0, -9.81f);
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         private static List<Collider2D> Colliders() =>
             Engine.ActiveComponents<Collider2D>().Where(c => c.enabled).OrderBy(c => c.id).ToList();
 
         private static bool Touch(Bounds a, Bounds b) =>
-            a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
+            a.min.x <= b.max.x + Skin && b.min.x <= a.max.x + Skin && a.min.y <= b.max.y + Skin && b.min.y <= a.max.y + Skin;
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D body in Engine.ActiveComponents<Rigidbody2D>())
+            List<Rigidbody2D> bodies = Engine.ActiveComponents<Rigidbody2D>().ToList();
+            foreach (Rigidbody2D body in bodies)
             {
+                body.linearVelocity += gravity * body.gravityScale * dt;
                 body.transform.position += (Vector3)(body.linearVelocity * dt);
             }
             List<Collider2D> colliders = Colliders();
+            foreach (Rigidbody2D body in bodies.Where(b => b.gravityScale != 0))
+            {
+                foreach (Collider2D own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
+                {
+                    foreach (Collider2D other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body))
+                    {
+                        PushOut(body, own, other);
+                    }
+                }
+            }
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -104,6 +122,27 @@ namespace UnityEngine
             foreach (var pair in contacts.Where(p => !now.Contains(p)).ToList()) Send(pair, "Exit2D");
             contacts.Clear();
             contacts.UnionWith(now);
+        }
+
+        // Moves the body out of other along the axis of least overlap, away from other's centre,
+        // and clears the part of its velocity that points into other.
+        private static void PushOut(Rigidbody2D body, Collider2D own, Collider2D other)
+        {
+            Bounds a = own.bounds, b = other.bounds;
+            if (a.min.x >= b.max.x || b.min.x >= a.max.x || a.min.y >= b.max.y || b.min.y >= a.max.y) return;
+            var push = new Vector2(a.center.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x, a.center.y < b.center.y ? b.min.y - a.max.y : b.max.y - a.min.y);
+            Vector2 velocity = body.linearVelocity;
+            if (Math.Abs(push.x) < Math.Abs(push.y))
+            {
+                body.transform.position += new Vector3(push.x, 0, 0);
+                if (velocity.x * push.x < 0) velocity.x = 0;
+            }
+            else
+            {
+                body.transform.position += new Vector3(0, push.y, 0);
+                if (velocity.y * push.y < 0) velocity.y = 0;
+            }
+            body.linearVelocity = velocity;
         }
 
         // Triggers hear enter, stay and exit; solid contacts hear enter and exit.

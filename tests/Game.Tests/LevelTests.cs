@@ -202,26 +202,30 @@ public class LevelTests
     public void BossRoomStartsTheFightAndOpensTheExitWhenAllEnemiesAreGone()
     {
         Start("Level 2");
+        Run("1", "200 Horizontal=1");
+        Near(23f, Player.position.x);
+        Assert.StartsWith("0:5", Get<TMPro.TMP_Text>("TimerText").text);
+        Assert.Equal((false, true), (Get<AudioSource>("Music").isPlaying, Get<AudioSource>("BossMusic").isPlaying));
+        Assert.Equal("Kill all enemies!", Objective);
+        Assert.True(Get<DoorLiftController>("ExitDoor").disabled);
+
+        Run("60 Horizontal=1 Fire1", "1", "60 Horizontal=1 Fire1");
+        Assert.Null(Find("Enemy1"));
+        Assert.Null(Find("Enemy2"));
+        Assert.Equal((false, true), (Get<AudioSource>("BossMusic").isPlaying, Get<AudioSource>("VictoryMusic").isPlaying));
+        Assert.False(Get<DoorLiftController>("ExitDoor").disabled);
+        Assert.Equal("Find the exit quickly!", Objective);
+        Run("300 Horizontal=1");
+        Assert.Equal("Level 3", Scene);
+
+        Start("Level 2");
         Run("5");
         Teleport(18);
         Run("2");
-        Assert.Equal("0:59", Get<TMPro.TMP_Text>("TimerText").text);
-        Assert.Equal((false, true), (Get<AudioSource>("Music").isPlaying, Get<AudioSource>("BossMusic").isPlaying));
-        Assert.Equal("Kill all enemies!", Objective);
-
         Teleport(40);
         Run("2");
         Assert.Equal((false, true), (Get<AudioSource>("BossMusic").isPlaying, Get<AudioSource>("VictoryMusic").isPlaying));
         Assert.True(Get<DoorLiftController>("ExitDoor").disabled);
-
-        Get<AudioSource>("BossMusic").Play();
-        Get<AudioSource>("VictoryMusic").Stop();
-        Object.Destroy(Find("Enemy1"));
-        Object.Destroy(Find("Enemy2"));
-        Run("2");
-        Assert.Equal((false, true), (Get<AudioSource>("BossMusic").isPlaying, Get<AudioSource>("VictoryMusic").isPlaying));
-        Assert.False(Get<DoorLiftController>("ExitDoor").disabled);
-        Assert.Equal("Find the exit quickly!", Objective);
     }
 
     [Fact]

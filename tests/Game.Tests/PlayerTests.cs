@@ -42,15 +42,20 @@ public class PlayerTests
         Run("5", "1 Jump");
         Assert.Equal(5f, Velocity.y);
         Assert.True(Get<PlayerMovement>("Player").jumpSound.isPlaying);
-        Run("15");
-        Assert.Equal(4f, Velocity.y);
+        Run("29 Jump");
+        float held = Player.position.y;
+        Start("Level 1");
+        Run("5", "10 Jump", "20");
+        Assert.True(Player.position.y < held - 0.2f);
+
         Run("1 Jump");
         Assert.Equal(5f, Velocity.y);
         Run("1", "1 Jump");
-        Assert.Equal(4f, Velocity.y);
-
-        Teleport(0, 0.4f);
-        Run("20", "1 Jump");
+        Assert.True(Velocity.y < 4.9f);
+        Run("90");
+        Near(new Vector2(0, 0.5f), Player.position);
+        Assert.Equal(Vector2.zero, Velocity);
+        Run("1 Jump", "20", "1 Jump");
         Assert.Equal(5f, Velocity.y);
     }
 
@@ -61,7 +66,7 @@ public class PlayerTests
         Run("5");
         Teleport(0, 3);
         Run("20", "1 Jump", "15", "1 Jump");
-        Assert.Equal(4f, Velocity.y);
+        Assert.True(Velocity.y < 4.9f);
 
         Start("Level 1");
         Run("5");
@@ -69,20 +74,21 @@ public class PlayerTests
         Run("3", "1 Jump", "15", "1 Jump");
         Assert.Equal(5f, Velocity.y);
         Run("15", "1 Jump");
-        Assert.Equal(4f, Velocity.y);
-        Teleport(0, 0.4f);
-        Run("3 Jump");
-        Assert.Equal(5f, Velocity.y);
+        Assert.True(Velocity.y < 4.9f);
+        Run("54", "1 Jump", "12");
+        Assert.True(Player.position.y > 0.7f);
     }
 
     [Fact]
-    public void WallSlideClingAndWallJumpOncePerWall()
+    public void WallsStopWalkingAndWallSlideClingAndWallJumpOncePerWall()
     {
         Start("Level 1");
-        Run("5");
-        Teleport(12.2f, 5);
-        Run("3 Horizontal=1");
-        Assert.Equal(-2f, Velocity.y);
+        Run("1", "90 Horizontal=1");
+        Near(12f, Player.position.x);
+
+        Start("Level 1");
+        Run("1", "50 Horizontal=1", "33 Horizontal=1 Jump");
+        Assert.Equal(new Vector2(10, -2), Velocity);
         Run("2");
         Assert.Equal(0f, Velocity.x);
         Run("1 Jump Horizontal=1");
@@ -90,17 +96,12 @@ public class PlayerTests
         Run("3 Horizontal=1");
         Assert.Equal(0f, Velocity.x);
 
-        Teleport(5, 5);
-        Run("3");
-        Teleport(18.2f, 5);
+        Teleport(17, 0.6f);
+        Run("2");
+        Teleport(18.2f, 0.6f);
         Run("3 Horizontal=1", "1 Jump Horizontal=1");
         Assert.Equal(new Vector2(7, 5), Velocity);
-
-        Run("20");
-        Teleport(5, 5);
-        Run("3");
-        Teleport(18.2f, 5);
-        Run("3 Horizontal=1", "1 Jump Horizontal=1");
+        Run("5 Horizontal=-1", "19 Horizontal=1", "1 Jump Horizontal=1");
         Assert.Equal(new Vector2(10, -2), Velocity);
     }
 
