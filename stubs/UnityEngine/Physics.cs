@@ -86,8 +86,9 @@ namespace UnityEngine
         private static List<Collider2D> Colliders() =>
             Engine.ActiveComponents<Collider2D>().Where(c => c.enabled).OrderBy(c => c.id).ToList();
 
-        private static bool Touch(Bounds a, Bounds b) =>
-            a.min.x <= b.max.x + Skin && b.min.x <= a.max.x + Skin && a.min.y <= b.max.y + Skin && b.min.y <= a.max.y + Skin;
+        // Whether the boxes overlap once each is grown by margin; Skin makes touching boxes count.
+        private static bool Overlap(Bounds a, Bounds b, float margin = Skin) =>
+            a.min.x < b.max.x + margin && b.min.x < a.max.x + margin && a.min.y < b.max.y + margin && b.min.y < a.max.y + margin;
 
         internal static void Step(float dt)
         {
@@ -115,7 +116,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra || rb) && ra != rb && Touch(a.bounds, b.bounds)) now.Add((a, b));
+                    if ((ra || rb) && ra != rb && Overlap(a.bounds, b.bounds)) now.Add((a, b));
                 }
             }
             foreach (var pair in now) Send(pair, contacts.Contains(pair) ? "Stay2D" : "Enter2D");
@@ -129,7 +130,7 @@ namespace UnityEngine
         private static void PushOut(Rigidbody2D body, Collider2D own, Collider2D other)
         {
             Bounds a = own.bounds, b = other.bounds;
-            if (a.min.x >= b.max.x || b.min.x >= a.max.x || a.min.y >= b.max.y || b.min.y >= a.max.y) return;
+            if (!Overlap(a, b, 0)) return;
             var push = new Vector2(a.center.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x, a.center.y < b.center.y ? b.min.y - a.max.y : b.max.y - a.min.y);
             Vector2 velocity = body.linearVelocity;
             if (Math.Abs(push.x) < Math.Abs(push.y))
