@@ -99,7 +99,7 @@ public static class Scenes
             t.text = "Reach the exit";
         });
 
-        // A jump and a double jump clear Wall2; Wall also needs a wall slide and a wall jump.
+        // A jump and a double jump clear Wall2; Wall also needs a wall jump.
         foreach (var (name, x, height) in new[] { ("Wall", 14f, 3.5f), ("Wall2", 20f, 2f) })
         {
             Box(Make(name, x, height / 2, tag: "Wall", layer: WallLayer), 3, height);
@@ -347,6 +347,8 @@ public static class Scenes
             s.obstacleLayers = (1 << PlayerLayer) | (1 << WallLayer);
             s.aimingAudioSource = Sound(enemy, "Aim", 0.5f);
         });
+        // The boss room trigger brings the enemies in.
+        enemy.SetActive(false);
         return enemy;
     }
 

@@ -13,6 +13,12 @@ public class EnableDoorLiftController : MonoBehaviour
         if (doorLiftController != null)
         {
             doorLiftController.disabled = false;
+            // A TargetScript on the door would copy its flag back each frame, so it is cleared too.
+            TargetScript targetScript = doorLiftController.GetComponent<TargetScript>();
+            if (targetScript != null)
+            {
+                targetScript.disabled = false;
+            }
         }
         else
         {

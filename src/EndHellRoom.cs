@@ -11,7 +11,8 @@ public class EndHellRoom : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.CompareTag("Player"))
+        // Trigger messages still reach a disabled script, so enabled is checked here.
+        if (enabled && collision.CompareTag("Player"))
         {
             UnlockPassage();
         }

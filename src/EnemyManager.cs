@@ -12,6 +12,7 @@ public class EnemyManager : MonoBehaviour
     public AudioSource victoryMusic;
     public EnableDoorLiftController enableDoorLiftController;
     public ChangeObjective changeObjective;
+    private bool enemiesActivated = false;
 
     public void ActivateEnemies()
     {
@@ -19,12 +20,13 @@ public class EnemyManager : MonoBehaviour
         {
             enemy.SetActive(true);
         }
+        enemiesActivated = true;
         changeObjective.setText("Kill all enemies!");
     }
 
     void Update()
     {
-       if (AreAllEnemiesDefeated())
+       if (enemiesActivated && AreAllEnemiesDefeated())
         {
             UnlockPassage();
         }

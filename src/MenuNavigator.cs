@@ -113,9 +113,8 @@ private void OnEnable()
             float inputHorizontal = Input.GetAxisRaw("Horizontal");
             if (Mathf.Abs(inputHorizontal) > 0.5f)
             {
-                // 5 units per second at full tilt, in scaled time. With timeScale at 0 while
-                // paused, deltaTime is 0 and the slider will not move.
-                slider.value = Mathf.Clamp(slider.value + inputHorizontal * 5f * Time.deltaTime,
+                // 5 units per second at full tilt, in unscaled time, so it moves while paused.
+                slider.value = Mathf.Clamp(slider.value + inputHorizontal * 5f * Time.unscaledDeltaTime,
                     slider.minValue, slider.maxValue);
             }
             // Returns even with no input, so MenuForward never fires while a slider is selected.

@@ -52,8 +52,8 @@ public class PlayerMovement : MonoBehaviour
     private float wallCoyoteTimeCounter;
     private bool jumpBuffered;
     /// <summary>
-    /// A jump press is remembered for this long. The value counts down while a jump is buffered and
-    /// is put back to 0.2 only when it runs out.
+    /// A jump press is remembered for this long. The value is put back to 0.2 on each press and
+    /// counts down while a jump is buffered.
     /// </summary>
     private float jumpBufferTime = 0.2f;
     private float disableWallInputCounter;
@@ -356,7 +356,7 @@ public class PlayerMovement : MonoBehaviour
             rb.linearVelocity = new Vector2(currentSpeed, rb.linearVelocity.y);
         }
 
-        if (Input.GetButtonDown("Jump")) jumpBuffered = true;
+        if (Input.GetButtonDown("Jump")) { jumpBuffered = true; jumpBufferTime = 0.2f; }
         if (jumpBuffered)
         {
             jumpBufferTime -= Time.deltaTime;
@@ -407,10 +407,12 @@ public class PlayerMovement : MonoBehaviour
                 }
 
                 jumpSound.Play();
-                // Horizontal velocity is wallDirection times wallJumpForce. Clearing the wall
-                // flags and arming disableWallInputCounter stops the next frames from treating the
-                // player as still on the wall.
-                rb.linearVelocity = new Vector2(wallDirection * wallJumpForce, jumpForce);
+                // Horizontal velocity is wallJumpForce away from the wall, and currentSpeed keeps it
+                // on the next frames. Clearing the wall flags and arming disableWallInputCounter
+                // stops the next frames from treating the player as still on the wall.
+                rb.linearVelocity = new Vector2(-wallDirection * wallJumpForce, jumpForce);
+                currentSpeed = rb.linearVelocity.x;
+                isTouchingWallWithNoInput = false;
                 jumpBuffered = false;
                 isTouchingWall = false;
                 wallCoyoteTimeCounter = 0f;
@@ -420,9 +422,10 @@ public class PlayerMovement : MonoBehaviour
             {
                 rb.linearVelocity = new Vector2(rb.linearVelocity.x, jumpForce);
                 jumpBuffered = false;
-                // Clearing isGrounded now lets the coyote counter start decaying next frame,
-                // without waiting for the collision exit.
+                // Clearing isGrounded and the coyote counter now keeps a second press from being
+                // another ground jump, without waiting for the collision exit.
                 isGrounded = false;
+                coyoteTimeCounter = 0f;
                 jumpSound.Play();
             }
             else if (!isGrounded && enableDoubleJump && !hasDoubleJumped)
@@ -530,7 +533,8 @@ public class PlayerMovement : MonoBehaviour
             // Example: player at x 3 and wall centre at 2 gives -1.
             wallDirection = transform.position.x > wallCenterX ? -1 : 1;
 
-            GameObject previousWall = null;
+            // currentWall is cleared on exit, so the wall last left counts as the previous one.
+            GameObject previousWall = lastWallJumpedFrom;
 
             if (currentWall != null)
             {

@@ -32,11 +32,10 @@ public class Timer : MonoBehaviour
     {
         if (timerRunning)
         {
-            // The tick that crosses zero still shows a small negative value; the next frame clamps
-            // it to 0 and ends the timer.
+            // The tick that crosses zero stops at 0 and shows 0:00; the next frame ends the timer.
             if (timeRemaining > 0)
             {
-                timeRemaining -= Time.deltaTime;
+                timeRemaining = Mathf.Max(timeRemaining - Time.deltaTime, 0);
                 UpdateTimerText();
             }
             else

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 

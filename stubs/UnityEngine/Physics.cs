@@ -146,7 +146,8 @@ namespace UnityEngine
             body.linearVelocity = velocity;
         }
 
-        // Triggers hear enter, stay and exit; solid contacts hear enter and exit.
+        // Triggers hear enter, stay and exit; solid contacts hear enter and exit. As in the engine,
+        // these reach disabled scripts too.
         private static void Send((Collider2D a, Collider2D b) pair, string phase)
         {
             bool trigger = pair.a.isTrigger || pair.b.isTrigger;
@@ -154,8 +155,8 @@ namespace UnityEngine
             foreach (var (own, other) in new[] { (pair.a, pair.b), (pair.b, pair.a) })
             {
                 if (!own || !other) continue;
-                if (trigger) Engine.SendTo(own.gameObject, "OnTrigger" + phase, other);
-                else Engine.SendTo(own.gameObject, "OnCollision" + phase, new Collision2D(other));
+                if (trigger) Engine.SendTo(own.gameObject, "OnTrigger" + phase, true, other);
+                else Engine.SendTo(own.gameObject, "OnCollision" + phase, true, new Collision2D(other));
             }
         }
 

@@ -16,6 +16,7 @@ public class LevelTests
     public void LaserEnemyFiresAfterTwoSecondsAndItsLaserHurtsThePlayer()
     {
         Start("Level 2");
+        Teleport(18);
         Run("5");
         Teleport(19.1f);
         Run("110");
@@ -33,6 +34,7 @@ public class LevelTests
     public void LaserAimsAheadOfAMovingPlayerAndExpiresOrStopsOnGround()
     {
         Start("Level 2");
+        Teleport(18);
         Run("5");
         Teleport(19.1f);
         Get<PlayerMovement>("Player").enabled = false;
@@ -192,10 +194,11 @@ public class LevelTests
         Run("30");
         Assert.Equal(1.5f, door.position.y);
 
-        var exit = Get<DoorLiftController>("ExitDoor");
-        Assert.True(exit.disabled);
-        Get<EnableDoorLiftController>("ExitDoor").EnableController();
-        Assert.False(exit.disabled);
+        var enable = door.gameObject.AddComponent<EnableDoorLiftController>();
+        enable.doorLiftController = lift;
+        enable.EnableController();
+        Run("60");
+        Assert.True(door.position.y > 3f);
     }
 
     [Fact]
@@ -226,6 +229,12 @@ public class LevelTests
         Run("2");
         Assert.Equal((false, true), (Get<AudioSource>("BossMusic").isPlaying, Get<AudioSource>("VictoryMusic").isPlaying));
         Assert.True(Get<DoorLiftController>("ExitDoor").disabled);
+        Run("30");
+        Teleport(38);
+        Run("2");
+        Teleport(40);
+        Run("2");
+        Assert.True(Get<AudioSource>("VictoryMusic").time > 0.4f);
     }
 
     [Fact]
@@ -297,6 +306,9 @@ public class LevelTests
     public void GizmosOutlineBoundsDoorsLaserRangeConesAndScanRadii()
     {
         Start("Level 2");
+        Teleport(18);
+        Run("2");
+        Teleport(0);
         Run("5");
         Engine.DrawGizmos();
         Assert.Equal(4, Gizmos.drawn.Count(d => d.shape == "line" && d.color.Equals(Color.green)));

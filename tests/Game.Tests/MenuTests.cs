@@ -40,6 +40,7 @@ public class MenuTests
         Near(0.5f, Get<Slider>("VolumeSlider").value);
         Near(0.4f, Get<AudioSource>("Music").volume);
 
+        Time.timeScale = 0;
         Run("3 Horizontal=-1");
         Near(0.25f, PlayerPrefs.GetFloat("musicVolume"));
         Near(0.2f, Get<AudioSource>("Music").volume);

@@ -55,8 +55,10 @@ public class PlayerTests
         Run("90");
         Near(new Vector2(0, 0.5f), Player.position);
         Assert.Equal(Vector2.zero, Velocity);
-        Run("1 Jump", "20", "1 Jump");
+        Run("1 Jump", "2", "1 Jump");
         Assert.Equal(5f, Velocity.y);
+        Run("2", "1 Jump");
+        Assert.True(Velocity.y < 4.9f);
     }
 
     [Fact]
@@ -77,6 +79,15 @@ public class PlayerTests
         Assert.True(Velocity.y < 4.9f);
         Run("54", "1 Jump", "12");
         Assert.True(Player.position.y > 0.7f);
+
+        Start("Level 1");
+        Run("5");
+        for (int i = 0; i < 13; i++)
+        {
+            Run("1 Jump");
+            Assert.Equal(5f, Velocity.y);
+            Run("70");
+        }
     }
 
     [Fact]
@@ -91,18 +102,19 @@ public class PlayerTests
         Assert.Equal(new Vector2(10, -2), Velocity);
         Run("2");
         Assert.Equal(0f, Velocity.x);
-        Run("1 Jump Horizontal=1");
-        Assert.Equal(new Vector2(7, 5), Velocity);
-        Run("3 Horizontal=1");
-        Assert.Equal(0f, Velocity.x);
-
-        Teleport(17, 0.6f);
-        Run("2");
-        Teleport(18.2f, 0.6f);
-        Run("3 Horizontal=1", "1 Jump Horizontal=1");
-        Assert.Equal(new Vector2(7, 5), Velocity);
-        Run("5 Horizontal=-1", "19 Horizontal=1", "1 Jump Horizontal=1");
+        Run("1 Jump");
+        Assert.Equal(new Vector2(-7, 5), Velocity);
+        Run("1 Horizontal=1");
+        Assert.True(Velocity.x < -6.9f);
+        Run("25 Horizontal=1", "1 Jump Horizontal=1");
         Assert.Equal(new Vector2(10, -2), Velocity);
+
+        Run("3 Horizontal=1");
+        Teleport(17, 1.2f);
+        Run("2");
+        Teleport(18.2f, 1.2f);
+        Run("3 Horizontal=1", "1 Jump Horizontal=1");
+        Assert.Equal(new Vector2(-7, 5), Velocity);
     }
 
     [Fact]
@@ -137,6 +149,7 @@ public class PlayerTests
     public void ScanPlaysTheWaveThenPointsArrowsAtEyesInRange()
     {
         Start("Level 2");
+        Teleport(18);
         Run("5");
         Teleport(16.5f);
         Run("1 Scan");
@@ -214,6 +227,7 @@ public class PlayerTests
     public void KatanaSwingHurtsTouchedEnemiesOnlyWhileSwinging()
     {
         Start("Level 2");
+        Teleport(18);
         Run("5");
         Teleport(23.2f);
         Run("3");
