@@ -398,8 +398,8 @@ public class PlayerMovement : MonoBehaviour
             {
                 // A wall jump off the wall last left is refused: the flag is set and the method
                 // returns, skipping the rest of this frame, including the running sound. The jump
-                // stays buffered, and afterwards only the ground, coyote or double-jump branches
-                // can take it.
+                // stays buffered, and until another wall is touched only the ground, coyote or
+                // double-jump branches can take it.
                 if (lastWallJumpedFrom != null && currentWall == lastWallJumpedFrom)
                 {
                     isOnTheSameWall = true;
