@@ -29,7 +29,7 @@ public class KatanaDamage : MonoBehaviour
             return;
         }
 
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null)
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null)
         {
             enemyHealth.TakeDamage(damage);
         }
@@ -47,7 +47,7 @@ public class KatanaDamage : MonoBehaviour
         }
 
         // Proveri da li je neprijatelj prisutan i svakog frame-a dok traje zamah daj Damage
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null)
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null)
         {
             // Deals damage on every physics step the enemy stays in contact during the swing, on
             // top of the hit on entry, so total damage depends on swing length and the fixed
