@@ -16,11 +16,11 @@ public class unlockMouse : MonoBehaviour
         // Unlock the cursor (allow it to move freely)
         Cursor.lockState = CursorLockMode.None;
 
-        StartCoroutine(passiveMe(5));
+        StartCoroutine(UnlockCursorAfter(5));
     }
 
 
-    private IEnumerator passiveMe(int secs)
+    private IEnumerator UnlockCursorAfter(int secs)
     {
         yield return new WaitForSeconds(secs);
 
