@@ -80,13 +80,13 @@ public class PlayerMovement : MonoBehaviour
     private float cooldownTimer = 0f;
     private bool scanButtonEnabled = true;
     private bool slowButtonEnabled = true;
-    private float tempScanVal;
+    private float scanTimeRemaining;
     /// <summary>
     /// The remaining scan and slow-time seconds; each must be exactly zero before its button works
     /// again.
     /// </summary>
-    private float tempSlowVal;
-    private float tempSlowValRecharge;
+    private float slowTimeRemaining;
+    private float slowRechargeRemaining;
     private float lastWallDirection;
     private ScanEffectManager scanEffectManager;
     /// <summary>
@@ -138,10 +138,10 @@ public class PlayerMovement : MonoBehaviour
         // seconds even while timeScale is 0.2.
         if (currentlyScanning)
         {
-            tempScanVal -= Time.unscaledDeltaTime;
-            if (tempScanVal <= 0)
+            scanTimeRemaining -= Time.unscaledDeltaTime;
+            if (scanTimeRemaining <= 0)
             {
-                tempScanVal = 0f;
+                scanTimeRemaining = 0f;
                 scanButtonEnabled = true;
                 EndScan();
             }
@@ -149,10 +149,10 @@ public class PlayerMovement : MonoBehaviour
 
         if (currentlySlowingDownTime)
         {
-            tempSlowVal -= Time.unscaledDeltaTime;
-            if (tempSlowVal <= 0)
+            slowTimeRemaining -= Time.unscaledDeltaTime;
+            if (slowTimeRemaining <= 0)
             {
-                tempSlowVal = 0f;
+                slowTimeRemaining = 0f;
                 slowButtonEnabled = true;
                 EndSlowTime();
             }
@@ -165,7 +165,7 @@ public class PlayerMovement : MonoBehaviour
 
         // Scan and slow time exclude each other: each button needs the other ability idle and its
         // button re-enabled.
-        if (Input.GetButtonDown("Scan") && !currentlyScanning && tempScanVal == 0f && scanButtonEnabled && !currentlySlowingDownTime && slowButtonEnabled)
+        if (Input.GetButtonDown("Scan") && !currentlyScanning && scanTimeRemaining == 0f && scanButtonEnabled && !currentlySlowingDownTime && slowButtonEnabled)
         {
             scanButtonEnabled = false;
             StartScan();
@@ -173,14 +173,14 @@ public class PlayerMovement : MonoBehaviour
 
         // The recharge counts down only while slow time is idle, in scaled time. It starts at
         // zero, so the first slow is available at once.
-        if (!currentlySlowingDownTime && slowButtonEnabled && tempSlowVal == 0f)
+        if (!currentlySlowingDownTime && slowButtonEnabled && slowTimeRemaining == 0f)
         {
-            tempSlowValRecharge -= Time.deltaTime;
+            slowRechargeRemaining -= Time.deltaTime;
         }
 
-        if (Input.GetButtonDown("SlowTime") && !currentlySlowingDownTime && tempSlowVal == 0f && slowButtonEnabled && !currentlyScanning && scanButtonEnabled && tempSlowValRecharge <= 0)
+        if (Input.GetButtonDown("SlowTime") && !currentlySlowingDownTime && slowTimeRemaining == 0f && slowButtonEnabled && !currentlyScanning && scanButtonEnabled && slowRechargeRemaining <= 0)
         {
-            tempSlowValRecharge = 0f;
+            slowRechargeRemaining = 0f;
             slowButtonEnabled = false;
             StartSlow();
         }
@@ -216,7 +216,7 @@ public class PlayerMovement : MonoBehaviour
     void StartScan()
     {
         currentlyScanning = true;
-        tempScanVal = scanCooldown;
+        scanTimeRemaining = scanCooldown;
 
         if (scanEffectManager != null)
         {
@@ -228,7 +228,7 @@ public class PlayerMovement : MonoBehaviour
     void StartSlow()
     {
         currentlySlowingDownTime = true;
-        tempSlowVal = slowCooldown;
+        slowTimeRemaining = slowCooldown;
         if (isSlowTimeEnabled)
         {
             // fixedDeltaTime is scaled with timeScale (0.2 × 0.02 = 0.004), so physics still steps
@@ -258,7 +258,7 @@ public class PlayerMovement : MonoBehaviour
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             // The recharge wait is armed only when time was actually slowed.
-            tempSlowValRecharge = slowRecharge;
+            slowRechargeRemaining = slowRecharge;
         }
 
     }
