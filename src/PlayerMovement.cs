@@ -90,10 +90,10 @@ public class PlayerMovement : MonoBehaviour
     private float lastWallDirection;
     private ScanEffectManager scanEffectManager;
     /// <summary>
-    /// lastWallJumpedFrom is set when leaving any wall. It blocks a wall jump off that same wall
+    /// lastWallLeft is set when leaving any wall. It blocks a wall jump off that same wall
     /// until the player lands or touches a different wall.
     /// </summary>
-    private GameObject lastWallJumpedFrom;
+    private GameObject lastWallLeft;
     private GameObject currentWall;
     private bool isOnTheSameWall;
     private PlayerHealth playerHealth;
@@ -400,7 +400,7 @@ public class PlayerMovement : MonoBehaviour
                 // returns, skipping the rest of this frame, including the running sound. The jump
                 // stays buffered, and until another wall is touched only the ground, coyote or
                 // double-jump branches can take it.
-                if (lastWallJumpedFrom != null && currentWall == lastWallJumpedFrom)
+                if (lastWallLeft != null && currentWall == lastWallLeft)
                 {
                     isOnTheSameWall = true;
                     return;
@@ -517,12 +517,12 @@ public class PlayerMovement : MonoBehaviour
             isOnTheSameWall = false;
             isGrounded = true;
             hasDoubleJumped = false;
-            lastWallJumpedFrom = null;
+            lastWallLeft = null;
 
         }
         if (collision.collider.CompareTag("Wall"))
         {
-            if (lastWallJumpedFrom != null && currentWall != null)
+            if (lastWallLeft != null && currentWall != null)
             {
                 isOnTheSameWall = false;
             }
@@ -534,7 +534,7 @@ public class PlayerMovement : MonoBehaviour
             wallDirection = transform.position.x > wallCenterX ? -1 : 1;
 
             // currentWall is cleared on exit, so the wall last left counts as the previous one.
-            GameObject previousWall = lastWallJumpedFrom;
+            GameObject previousWall = lastWallLeft;
 
             if (currentWall != null)
             {
@@ -566,9 +566,9 @@ public class PlayerMovement : MonoBehaviour
         if (collision.collider.CompareTag("Wall"))
         {
             isTouchingWall = false;
-            // The wall just left becomes lastWallJumpedFrom whether or not the player jumped off
+            // The wall just left becomes lastWallLeft whether or not the player jumped off
             // it.
-            lastWallJumpedFrom = currentWall;
+            lastWallLeft = currentWall;
             currentWall = null;
         }
     }
