@@ -44,7 +44,6 @@ public class KatanaSwing : MonoBehaviour
             lastRememberedInput = input;
         }
 
-        // ========== PRVO: NORMALNA LOGIKA LEVI/DESNI ==========
         if (currentlyDashing) 
         {
             dashWhenSettingDashState();
@@ -56,7 +55,6 @@ public class KatanaSwing : MonoBehaviour
 
 
 
-        // ========== DRUGO: MOUSE I STANDARDNI SWING ==========
         // Start swing only if the katana is not already swinging
         if (Input.GetButtonDown("Fire1") || Input.GetButtonDown("Fire2"))
         {   
@@ -130,7 +128,6 @@ public class KatanaSwing : MonoBehaviour
         }
     }
 
-    // ========== NOVA METODA za dash swing ==========
     public void SetDashState(bool dashing, bool upward)
     {
         Debug.Log("Dash state: " + dashing + ", " + upward);
